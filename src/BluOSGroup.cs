@@ -26,8 +26,8 @@ namespace Ultamation.SimplSharp.BluOS
         public UpdateGroupVolumeDelegate UpdateGroupVolume { get; set; }
         public string GroupMaster { get; private set; } = "";
         public string GroupName { get; private set; } = "";
-        public bool GroupIsActive { get; private set; }
-        public ushort GroupSize { get; private set; }
+        public bool GroupIsActive => slaves.Count > 0;
+        public ushort GroupSize => (ushort)(GroupIsActive ? 1 + slaves.Count : 0);
 
         public void Initialise(string nameOrIp, ushort zone)
         {
@@ -87,8 +87,6 @@ namespace Ultamation.SimplSharp.BluOS
                     slaves = Slaves(status);
                     GroupMaster = (string)status.Attribute("name") ?? "";
                     GroupName = (string)status.Attribute("group") ?? "";
-                    GroupIsActive = slaves.Count > 0;
-                    GroupSize = (ushort)(GroupIsActive ? 1 + slaves.Count : 0);
                     UpdateGroupInformation?.Invoke();
                     UpdateGroupVolume?.Invoke((ushort)(int)status.Attribute("volume"));
                 }
