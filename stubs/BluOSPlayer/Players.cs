@@ -49,8 +49,8 @@ public class Players : IDisposable
     {
         foreach (var spec in specs)
         {
-            var at = spec.Split('@', ':');
-            var player = new Player { Name = at[0], Address = at[1], Port = at.Length > 2 ? int.Parse(at[2]) : 11000 };
+            var parts = spec.Split('@', ':');
+            var player = new Player { Name = parts[0], Address = parts[1], Port = parts.Length > 2 ? int.Parse(parts[2]) : 11000 };
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://{player.Address}:{player.Port}/");
             listener.Start();
@@ -179,13 +179,13 @@ public class Players : IDisposable
     }
 
     // A query ('Q' or 'R') for all classes or for class 1, the BluOS players.
-    static bool AsksForPlayers(byte[] b)
+    static bool AsksForPlayers(byte[] packet)
     {
         try
         {
-            int m = b[0];
-            return Encoding.ASCII.GetString(b, 1, 4) == "LSDP" && (b[m + 1] == 'Q' || b[m + 1] == 'R')
-                && Enumerable.Range(0, b[m + 2]).Select(i => b[m + 3 + 2 * i] << 8 | b[m + 4 + 2 * i]).Any(c => c == 0xFFFF || c == 1);
+            int m = packet[0];
+            return Encoding.ASCII.GetString(packet, 1, 4) == "LSDP" && (packet[m + 1] == 'Q' || packet[m + 1] == 'R')
+                && Enumerable.Range(0, packet[m + 2]).Select(i => packet[m + 3 + 2 * i] << 8 | packet[m + 4 + 2 * i]).Any(c => c == 0xFFFF || c == 1);
         }
         catch (Exception) { return false; } // too short to be a query
     }
